@@ -1,0 +1,53 @@
+using System;
+
+namespace GalriVia.Model.Protocol
+{
+    public class UniqueRoom
+    {
+        public UniqueRoom()
+        {
+
+        }
+        public UniqueRoom(string platformId, string roomName)
+        {
+            this.PlatformId = platformId;
+            this.RoomName = roomName;
+        }
+
+        public string PlatformId
+        {
+            get;set;
+        }
+        public string RoomName
+        {
+            get;set;
+        }
+
+        /// <summary>
+        /// Two rooms are equal when their "PlatformId|RoomName" strings give the same hash code. A
+        /// null part is formatted as empty text.
+        /// </summary>
+        public override bool Equals(object obj)
+        {
+            if (obj == null)
+            {
+                return false;
+            }
+            if (this.GetType() != obj.GetType())
+            {
+                return false;
+            }
+            UniqueRoom comparisonNode = obj as UniqueRoom;
+           
+            return comparisonNode.GetHashCode() == this.GetHashCode();
+        }
+
+        /// <summary>
+        /// Must stay in step with Equals, because dictionary and set keys rely on both.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return String.Format("{0}|{1}", this.PlatformId, this.RoomName).GetHashCode();
+        }
+    }
+}
