@@ -19,9 +19,7 @@ namespace GalriVia
             {
                 this.path = path;
             }
-            // Passes the raw argument, so a null or empty path reaches the config rather than the
-            // default "ffmpeg.exe".
-            FFmpegConfig.FFmpegPath = path;
+            FFmpegConfig.FFmpegPath = this.path;
         }
 
         /// <summary>
@@ -89,12 +87,14 @@ namespace GalriVia
 
         public void Analysis(string command, System.Action<bool> action)
         {
-            // Each call adds one more handler and none is removed, so earlier callbacks fire again
-            // on later runs.
-            ffmpeg.Completed += (a, b) =>
+            // Each handler serves its own run: it removes itself when that run completes.
+            CompletedEventHandler handler = null;
+            handler = (a, b) =>
             {
+                ffmpeg.Completed -= handler;
                 action?.Invoke(CompletionStatus.Success == b.Status);
             };
+            ffmpeg.Completed += handler;
             TaskFactory taskFactory = new TaskFactory();
             taskFactory.StartNew(() =>
             {

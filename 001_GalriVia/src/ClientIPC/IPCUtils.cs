@@ -211,11 +211,13 @@ namespace GalriVia.ClientIPC
             // The fallback "空" is the sentinel that HotkeyTextFromKeyCodeList stops on.
             string key = "空";
 
-            // Digits 48–57 and letters 65–90 map to their own characters. For 96–105, casting to
-            // char gives lowercase letters a–i plus backtick, and ToUpper turns the letters into
-            // A–I, not numpad digits.
-            if ((keyCode >= 96 && keyCode <= 105)
-                || (keyCode >= 48 && keyCode <= 57) || (keyCode >= 65 && keyCode <= 90))
+            // Digits 48–57 and letters 65–90 map to their own characters; the numpad codes 96–105
+            // are the digits 0–9.
+            if (keyCode >= 96 && keyCode <= 105)
+            {
+                key = (keyCode - 96).ToString();
+            }
+            else if ((keyCode >= 48 && keyCode <= 57) || (keyCode >= 65 && keyCode <= 90))
             {
                 key = ((char)keyCode).ToString().ToUpper();
             }

@@ -1,0 +1,9 @@
+namespace Calabash.Serializer
+{
+    /// <summary>
+    /// 管道消息
+    /// </summary>
+    public class Message
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+namespace GalriVia.Login
+{
+    public class LoginEventArgs : EventArgs
+    {
+    }
+}
