@@ -32,5 +32,38 @@ namespace Tests
             Assert.Equal("second", Encoding.UTF8.GetString(parser.TryParseMessage().MsgContent));
             Assert.Null(parser.TryParseMessage());
         }
+
+        [Fact]
+        public void FramingWritesOptionThenBodyLengthAndParsesJoinedMessages()
+        {
+            byte[] raw = new PacketMessage(new PacketHead(3, 999), Encoding.UTF8.GetBytes("abc")).RawData;
+            Assert.Equal(new byte[] { 3, 0, 0, 0, 3, 0, 0, 0, 97, 98, 99 }, raw);
+
+            byte[] joined = Frame(1, "x").Concat(Frame(2, "yz")).ToArray();
+            PacketParser parser = new PacketParser();
+            parser.PushData(joined, joined.Length);
+            Assert.Equal("x", Encoding.UTF8.GetString(parser.TryParseMessage().MsgContent));
+            Assert.Equal("yz", Encoding.UTF8.GetString(parser.TryParseMessage().MsgContent));
+            Assert.Null(parser.TryParseMessage());
+
+            Assert.Equal(new byte[] { 3, 0, 0, 0, 7, 8, 9 }, new byte[] { 7, 8, 9 }.GetPacket());
+        }
+
+        [Fact]
+        public void BufferDoublesWhenItGrowsAndRemoveShiftsOrEmpties()
+        {
+            PacketBuffer buffer = new PacketBuffer();
+            buffer.WriteBytes(new byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 }, 0, 10);
+            buffer.WriteBytes(new byte[] { 11, 12 }, 0, 2);
+            Assert.Equal(20, buffer.Capacity);
+            Assert.Equal(12, buffer.Length);
+
+            buffer.Remove(3);
+            Assert.Equal(new byte[] { 4, 5, 6, 7, 8, 9, 10, 11, 12 }, buffer.UnCompelete);
+            Assert.Equal(20, buffer.Capacity);
+
+            buffer.Remove(100);
+            Assert.Equal(0, buffer.Length);
+        }
     }
 }
