@@ -1,0 +1,9 @@
+namespace GalriVia.Model.Serialize
+{
+    public interface IJsonSerialize
+    {
+        string Serialize();
+
+        void Deserialize(string text);
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalriVia.Model.Trigger
+{
+    public interface ITrigger
+    {
+    }
+}
