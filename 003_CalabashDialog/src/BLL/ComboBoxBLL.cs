@@ -35,8 +35,8 @@ namespace Calabash.Dialog.BLL
                 ComboBoxItem item = new ComboBoxItem();
                 item.Content = sourceList[i].Key;
                 item.Tag = sourceList[i].Value;
-                // FindResource throws if no resource with this key can be reached from the item.
-                item.FocusVisualStyle = item.FindResource("{x:null}") as System.Windows.Style;
+                // No focus rectangle on the items.
+                item.FocusVisualStyle = null;
                 comboBox.Items.Add(item);
             }
         }

@@ -4,7 +4,7 @@ namespace Calabash.Dialog.Model
     using System;
     using System.Collections.Generic;
 
-    public class SceneSettingModel : Tools.Model.Serialize.JsonSerialize
+    public class SceneSettingModel : GalriVia.Model.Serialize.JsonSerialize
     {
         #region SceneElements
 

@@ -1,0 +1,8 @@
+namespace Calabash.Dialog
+{
+    public enum DialogResult
+    {
+        Confirm,
+        Cancel
+    }
+}
