@@ -1,4 +1,3 @@
-using CalabashDialog;
 using CefSharp;
 using CefSharp.Wpf;
 using System;
@@ -13,7 +12,6 @@ using System.Threading.Tasks;
 using GalriVia;
 using TaobaoLiveTools.Config;
 using Newtonsoft.Json;
-using TaobaoLiveTools.Platform.Taobao;
 
 namespace TaobaoLiveTools
 {

@@ -43,16 +43,20 @@ namespace TaobaoLiveTools
 
         private void Ffmpeg_Error(object sender, ConversionErrorEventArgs e)
         {
-            if (e.Exception.Message.ToString().Contains("HTTP error 404 Not Found"))
+            // The engine reports on a worker thread; windows are made on the UI thread.
+            Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                TipDialogWindow tipDialog = new TipDialogWindow("Msg", "回放视频下载失败");
-                tipDialog.ShowDialog();
-            }
-            else
-            {
-                TipDialogWindow tipDialog = new TipDialogWindow("NetError", "");
-                tipDialog.ShowDialog();
-            }
+                if (e.Exception.Message.ToString().Contains("HTTP error 404 Not Found"))
+                {
+                    TipDialogWindow tipDialog = new TipDialogWindow("Msg", "回放视频下载失败");
+                    tipDialog.ShowDialog();
+                }
+                else
+                {
+                    TipDialogWindow tipDialog = new TipDialogWindow("NetError", "");
+                    tipDialog.ShowDialog();
+                }
+            }));
         }
 
         public void cancel()
@@ -93,15 +97,15 @@ namespace TaobaoLiveTools
 
         private void Downloader_CompleteEvent(object sender, ConversionCompleteEventArgs e)
         {
+            IsEngineBussy = false;
+
             this.Dispatcher.Invoke(new Action(() =>
             {
                 this.SpDownloadFile.Visibility = Visibility.Collapsed;
+
+                TipDialogWindow tipDialog = new TipDialogWindow("Tip3", "");
+                tipDialog.ShowDialog();
             }));
-
-            IsEngineBussy = false;
-
-            TipDialogWindow tipDialog = new TipDialogWindow("Tip3", "");
-            tipDialog.ShowDialog();
         }
 
         private void Downloader_ProgressEvent(object sender, ConversionProgressEventArgs e)
