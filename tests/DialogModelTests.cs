@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
 using Calabash.Dialog.Model;
+using Calabash.Dialog.Splash.Core;
 using GalriVia;
 using GalriVia.Model.Protocol;
 using Xunit;
@@ -58,6 +62,35 @@ namespace Tests
 
             setting.Scenes[0].Selected = true;
             Assert.Equal("g1", setting.SelectedGuid());
+        }
+
+        [Fact]
+        public void DriveWidgetReportsWeightedStepsThen100AndStopsAtAThrowingTask()
+        {
+            BlockingCollection<int> reported = new BlockingCollection<int>();
+            DriveWidget drive = new DriveWidget { ProgressUnit = 10 };
+            drive.OnProgressChanged += (s, percent) => reported.Add(percent);
+            drive.Add((s, report, weight) => { report(30); report(30); report(40); }, 100);
+            drive.Add((s, report, weight) => report(weight), 50);
+            drive.Start();
+            List<int> percents = new List<int>();
+            int next;
+            while (reported.TryTake(out next, 5000))
+            {
+                percents.Add(next);
+                if (next == 100)
+                {
+                    break;
+                }
+            }
+            Assert.Equal(new[] { 20, 40, 60, 100 }, percents);
+
+            drive.Add((s, report, weight) => report(weight), 50);
+            drive.Add((s, report, weight) => { throw new InvalidOperationException("download failed"); }, 50);
+            drive.Start();
+            Assert.True(reported.TryTake(out next, 5000));
+            Assert.Equal(50, next);
+            Assert.False(reported.TryTake(out next, 500));
         }
     }
 }
