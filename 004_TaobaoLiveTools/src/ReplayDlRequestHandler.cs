@@ -19,7 +19,7 @@ namespace TaobaoLiveTools
 
         public CefReturnValue OnBeforeResourceLoad(IWebBrowser chromiumWebBrowser, IBrowser browser, IFrame frame, IRequest request)
         {
-            if (new Uri(request.Url).AbsolutePath.EndsWith(".m3u8", StringComparison.OrdinalIgnoreCase))
+            if (request.Url.Split('?')[0].EndsWith(".m3u8", StringComparison.OrdinalIgnoreCase))
             {
                 ReplayDlInfo.SetReplayDlUrl(request.Url);
             }
