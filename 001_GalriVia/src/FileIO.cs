@@ -35,7 +35,7 @@ namespace GalriVia
         /// </summary>
         public static void Write2File(string path, string text, bool append)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
+            CreateFolderOf(path);
             if (append)
             {
                 File.AppendAllText(path, text, Encoding.UTF8);
@@ -110,8 +110,13 @@ namespace GalriVia
 
         public static void CopyFile3(string source, string dest)
         {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(dest)));
+            CreateFolderOf(dest);
             File.Copy(source, dest, true);
+        }
+
+        private static void CreateFolderOf(string file)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(file)));
         }
     }
 }

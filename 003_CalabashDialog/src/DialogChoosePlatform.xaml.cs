@@ -68,7 +68,7 @@ namespace Calabash.Dialog
         public void RemoveSceneByGuid(string guid)
         {
             this.SceneSetting.Scenes.RemoveAll(scene => scene.Guid == guid);
-            TabItem tab = this.SceneTabs().FirstOrDefault(item => guid.Equals(item.Tag));
+            TabItem tab = this.FindSceneTab(guid);
             if (tab != null)
             {
                 this.SceneTabControl.Items.Remove(tab);
@@ -92,12 +92,12 @@ namespace Calabash.Dialog
 
         private void SelectScene(string guid)
         {
-            this.SceneTabControl.SelectedItem = this.SceneTabs().FirstOrDefault(item => guid.Equals(item.Tag));
+            this.SceneTabControl.SelectedItem = this.FindSceneTab(guid);
         }
 
-        private TabItem[] SceneTabs()
+        private TabItem FindSceneTab(string guid)
         {
-            return this.SceneTabControl.Items.OfType<TabItem>().Where(item => item != this.AddSceneTabItem).ToArray();
+            return this.SceneTabControl.Items.OfType<TabItem>().FirstOrDefault(item => guid.Equals(item.Tag));
         }
 
         private void SceneTabControl_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -123,7 +123,12 @@ namespace Calabash.Dialog
 
         private void PlatformBlock_Picked(object sender, RoutedEventArgs e)
         {
-            this.ShowPlatform(this.PlatformWrapPanel.Children.OfType<PlatformBlock>().First(block => block.PlatformRadioButton == sender).Platform);
+            PlatformCellExtention platform = this.PlatformWrapPanel.Children.OfType<PlatformBlock>().First(block => block.PlatformRadioButton == sender).Platform;
+            // ShowPlatform checks the shown platform's block itself; that check needs no second pass.
+            if (platform != this._platform)
+            {
+                this.ShowPlatform(platform);
+            }
         }
 
         /// <summary>

@@ -20,11 +20,8 @@ namespace CefSharp
 
     public static class Cef
     {
-        public static bool IsInitialized { get; private set; }
-
         public static bool Initialize(CefSettings settings)
         {
-            IsInitialized = true;
             return true;
         }
     }
@@ -70,13 +67,10 @@ namespace CefSharp
 
     public class FrameLoadEndEventArgs : EventArgs
     {
-        public FrameLoadEndEventArgs(IFrame frame, string url)
+        public FrameLoadEndEventArgs(string url)
         {
-            this.Frame = frame;
             this.Url = url;
         }
-
-        public IFrame Frame { get; private set; }
 
         public string Url { get; private set; }
     }

@@ -71,7 +71,7 @@ namespace CefSharp.Wpf
                 }
                 this.RequestHandler.OnBeforeResourceLoad(this, this.frame, this.frame, request);
             }
-            this.FrameLoadEnd?.Invoke(this, new FrameLoadEndEventArgs(this.frame, address));
+            this.FrameLoadEnd?.Invoke(this, new FrameLoadEndEventArgs(address));
         }
     }
 }
