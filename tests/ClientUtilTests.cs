@@ -98,6 +98,11 @@ namespace Tests
             Assert.InRange(int.Parse(args[7]), before, before + 10);
             Assert.Equal("null", args[8]);
             Assert.Equal(9, args.Length);
+
+            File.Delete(output);
+            AgentBLL.StartAgent("1", 2251, "Taobao Live", "my room", "1.0.0");
+            Assert.True(SpinWait.SpinUntil(() => File.Exists(output), 10000));
+            Assert.Equal(new[] { "1", "2251", "1.0.0", "my room", "Taobao Live", "null" }, File.ReadAllLines(output).Take(6));
         }
 
         [Fact]

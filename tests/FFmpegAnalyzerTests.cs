@@ -18,9 +18,6 @@ namespace Tests
                 done.Set();
             });
             Assert.True(done.Wait(30000));
-            // Analysis calls Cancel on the analyzer's process right after the run; let that pass
-            // before the next run on the same analyzer starts.
-            Thread.Sleep(300);
             return result;
         }
 
@@ -46,6 +43,18 @@ namespace Tests
             Assert.InRange(probe.GetDuration(cut), 0, 1);
             Assert.False(Run(analyzer, cb => analyzer.Cut(Path.Combine(folder, "missing.mp4"), cut, 0, 1, cb)));
             Assert.Equal(1, frameCalls);
+
+            // Two runs at once on one analyzer, a long one and one that fails at once: each
+            // reports its own result, and the long one is not cut short.
+            string big = Path.Combine(folder, "big.mp4");
+            bool bigDone = false, missingDone = true;
+            CountdownEvent both = new CountdownEvent(2);
+            analyzer.Analysis($"-f lavfi -i testsrc=duration=60:size=320x240:rate=25 -c:v mpeg4 -y \"{big}\"", ok => { bigDone = ok; both.Signal(); });
+            analyzer.ExtractFrame(Path.Combine(folder, "missing.mp4"), Path.Combine(folder, "still.jpg"), 0, ok => { missingDone = ok; both.Signal(); });
+            Assert.True(both.Wait(30000));
+            Assert.True(bigDone);
+            Assert.False(missingDone);
+            Assert.Equal(60, probe.GetDuration(big));
 
             Directory.Delete(folder, true);
         }

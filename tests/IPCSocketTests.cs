@@ -3,8 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using GalriVia.ClientIPC;
+using GalriVia.ClientIPC.PacketWrapper;
+using GalriVia.IPC.PacketWrapper;
 using HotkeyHub;
 using Newtonsoft.Json.Linq;
 using Xunit;
@@ -67,6 +70,11 @@ namespace Tests
             Assert.Equal(1, update.Value<int>("ClientId"));
             Assert.Equal(0x42, update["HotKeyInfoList"][0]["KeyList"][1].Value<int>());
 
+            keys[1].KeyList.Add(0x43);
+            Assert.True(socket.UpdateHotkey(keys[1]));
+            update = NextWithAction(received, ActionType.CLIENT_REG_UPDATE_REQUEST);
+            Assert.Equal(new[] { KeyCodeDefinitions.F5, 0x43 }, update["HotKeyInfoList"][0]["KeyList"].Values<int>());
+
             Assert.Equal(1, hub.Press(1));
             int functionId;
             Assert.True(pressed.TryTake(out functionId, 5000));
@@ -81,6 +89,40 @@ namespace Tests
             Assert.False(socket.DisConnect());
             Assert.Equal("连接已断开，请勿重复尝试！", tips.Last());
             hub.Stop();
+        }
+
+        [Fact]
+        public void AnUnansweredUnregisterIsResentForThatHotkeyAlone()
+        {
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            List<HotkeyRequestInfo> keys = new List<HotkeyRequestInfo>
+            {
+                new HotkeyRequestInfo("", 1, new List<int> { 0x41 }, 0, 0),
+                new HotkeyRequestInfo("", 2, new List<int> { 0x42 }, 0, 0)
+            };
+            IPCSocket socket = new IPCSocket(IPAddress.Loopback, ((IPEndPoint)silent.LocalEndpoint).Port, keys);
+            socket.ShowMessageTip = (title, msg) => { };
+            Assert.True(socket.Connect());
+            NetworkStream stream = silent.AcceptTcpClient().GetStream();
+            stream.ReadTimeout = 10000;
+
+            Assert.True(socket.UnRegisterHotkey(2));
+            PacketParser parser = new PacketParser();
+            byte[] buffer = new byte[4096];
+            List<JObject> sent = new List<JObject>();
+            while (sent.Count < 2)
+            {
+                parser.PushData(buffer, stream.Read(buffer, 0, buffer.Length));
+                PacketMessage packet;
+                while ((packet = parser.TryParseMessage()) != null)
+                {
+                    sent.Add(JObject.Parse(Encoding.UTF8.GetString(packet.MsgContent)));
+                }
+            }
+            Assert.All(sent, m => Assert.Equal(2, m["HotKeyInfoList"].Single().Value<int>("FunctionId")));
+            socket.DisConnect();
+            silent.Stop();
         }
 
         [Fact]

@@ -47,6 +47,7 @@ namespace Tests
             Assert.Null(parser.TryParseMessage());
 
             Assert.Equal(new byte[] { 3, 0, 0, 0, 7, 8, 9 }, new byte[] { 7, 8, 9 }.GetPacket());
+            Assert.Equal("0x07 0x08 0x09 ", new byte[] { 7, 8, 9 }.ToHexString());
         }
 
         [Fact]

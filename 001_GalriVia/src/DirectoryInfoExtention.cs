@@ -81,19 +81,18 @@ namespace GalriVia
                 Path.Combine(Environment.UserDomainName,Environment.UserName)
             };
             bool hasPermission = false;
-            // Includes inherited rules; only Allow rules are checked, so a matching Deny rule does
-            // not lower the result.
-            foreach (FileSystemAccessRule item in directory.GetAccessControl().GetAccessRules(true, true, typeof(SecurityIdentifier)))
+            // Includes inherited rules, in the order Windows applies them: the first rule of these
+            // accounts that covers ReadData decides, so a Deny rule ahead of the Allow rules denies.
+            foreach (FileSystemAccessRule item in directory.GetAccessControl().GetAccessRules(true, true, typeof(NTAccount)))
             {
-                // Translate throws for a SID that cannot be mapped, and the caller turns that into
-                // false.
-                IdentityReference res = item.IdentityReference.Translate(typeof(NTAccount));
+                // A SID that cannot be mapped to an account name stays a SID and matches none.
+                IdentityReference res = item.IdentityReference;
                 FileSystemRights rig = item.FileSystemRights;
                 AccessControlType action = item.AccessControlType;
 
-                if (users.Contains(res.Value) && rig.HasFlag(FileSystemRights.ReadData) && action.Equals(AccessControlType.Allow))
+                if (users.Contains(res.Value) && rig.HasFlag(FileSystemRights.ReadData))
                 {
-                    hasPermission = true;
+                    hasPermission = action.Equals(AccessControlType.Allow);
                     break;
                 }
             }

@@ -87,7 +87,9 @@ namespace GalriVia
 
         public void Analysis(string command, System.Action<bool> action)
         {
-            // Each handler serves its own run: it removes itself when that run completes.
+            // Each run has its own process, so runs started together do not share one. Each
+            // handler serves its own run: it removes itself when that run completes.
+            FFmpegProcess ffmpeg = new FFmpegProcess();
             CompletedEventHandler handler = null;
             handler = (a, b) =>
             {
@@ -107,6 +109,7 @@ namespace GalriVia
         [Obsolete]
         public void Analysis(IList<string> commands)
         {
+            FFmpegProcess ffmpeg = new FFmpegProcess();
             ffmpeg.Completed += (object sender, CompletedEventArgs e) =>
             {
                 Console.WriteLine(e.Status);

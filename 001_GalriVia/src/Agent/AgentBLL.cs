@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.ComponentModel;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace GalriVia.Agent
@@ -62,18 +63,18 @@ namespace GalriVia.Agent
                 {
                     // 启动
                     string argument = (string.Concat(
-                        platformIndex, " ",
+                        Quote(platformIndex), " ",
                         pluginId, " ",
-                        pluginVersion, " ",
-                        roomName, " ",
-                        pluginName, " ",
+                        Quote(pluginVersion), " ",
+                        Quote(roomName), " ",
+                        Quote(pluginName), " ",
                         "null", " ",
                         "null", " ",
                         currentTime, " ",
                         "null"
                     ));
-                    // Arguments are not quoted. Spaces in the plugin name or room name will shift
-                    // the agent's argument positions.
+                    // The text arguments are quoted, so spaces in the plugin name or room name stay
+                    // inside their own argument.
                     SysCtrl.StartAppUseShellExecute(workDir, @"agent_update.exe", argument);
                 }
             };
@@ -101,6 +102,15 @@ namespace GalriVia.Agent
                 workerKiller.RunWorkerAsync();
             };
             worker.RunWorkerAsync();
+        }
+
+        /// <summary>
+        /// 给一个参数加上引号（Windows 命令行的规则：引号前的反斜杠加倍，引号转义）
+        /// </summary>
+        private static string Quote(string value)
+        {
+            string text = Regex.Replace(value ?? "", @"(\\*)""", @"$1$1\""");
+            return "\"" + Regex.Replace(text, @"(\\+)$", "$1$1") + "\"";
         }
 
         /// <summary>

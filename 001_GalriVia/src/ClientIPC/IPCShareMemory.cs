@@ -131,6 +131,12 @@ namespace GalriVia.ClientIPC
         /// </summary>
         public void StartReader()
         {
+            // Without every block there is nothing to read.
+            if (!this.isBuildSuccess)
+            {
+                return;
+            }
+
             // 先关闭已经开启的读线程
             if (readShareMemWorker != null && readShareMemWorker.IsBusy)
             {

@@ -71,6 +71,9 @@ namespace GalriVia.ClientIPC
         // 热键字典锁
         private readonly Object hotkeyInfoDictionaryLocker = new Object();
 
+        // 最近一次撤销请求的热键列表，超时重发时发送它
+        private List<HotkeyRequestInfo> unregisterRequestList = new List<HotkeyRequestInfo>();
+
         #endregion
 
         #region Timer
@@ -210,7 +213,10 @@ namespace GalriVia.ClientIPC
             // A resend carries every entry in the dictionary, not only the list that the first
             // request carried. For example, after RegisterHotkey(keyInfo) sent one item, a timeout
             // resends all registered items.
-            SendHotkeySettingRequest(ActionType.CLIENT_REGISTER_REQUEST, this.hotkeyInfoDictionary.Values.ToList());
+            lock (hotkeyInfoDictionaryLocker)
+            {
+                SendHotkeySettingRequest(ActionType.CLIENT_REGISTER_REQUEST, this.hotkeyInfoDictionary.Values.ToList());
+            }
         }
 
         /// <summary>
@@ -224,7 +230,10 @@ namespace GalriVia.ClientIPC
                 return;
             }
 
-            SendHotkeySettingRequest(ActionType.CLIENT_REG_UPDATE_REQUEST, this.hotkeyInfoDictionary.Values.ToList());
+            lock (hotkeyInfoDictionaryLocker)
+            {
+                SendHotkeySettingRequest(ActionType.CLIENT_REG_UPDATE_REQUEST, this.hotkeyInfoDictionary.Values.ToList());
+            }
         }
 
         /// <summary>
@@ -238,7 +247,9 @@ namespace GalriVia.ClientIPC
                 return;
             }
 
-            SendHotkeySettingRequest(ActionType.CLIENT_UNREGISTER_REQUEST, this.hotkeyInfoDictionary.Values.ToList());
+            // A resend carries the list that the unregister request carried, not what the
+            // dictionary still holds.
+            SendHotkeySettingRequest(ActionType.CLIENT_UNREGISTER_REQUEST, this.unregisterRequestList);
         }
 
         /// <summary>
@@ -429,10 +440,11 @@ namespace GalriVia.ClientIPC
                 {
                     lock (this.hotkeyInfoDictionaryLocker)
                     {
-                        // The stored list is cleared and then replaced by a copy. Later changes to
-                        // the caller's keyList do not reach the stored entry.
+                        // The copy is taken before the stored list is cleared, since keyList may be
+                        // that list. Later changes to the caller's keyList do not reach the stored entry.
+                        List<int> keys = new List<int>(keyList);
                         this.hotkeyInfoDictionary[functionId].KeyList.Clear();
-                        this.hotkeyInfoDictionary[functionId].KeyList = new List<int>(keyList);
+                        this.hotkeyInfoDictionary[functionId].KeyList = keys;
                         this.hotkeyInfoDictionary[functionId].ColdTime = codeTime;
                         this.hotkeyInfoDictionary[functionId].TimeStamp = IPCUtils.GetTimeStampMs();
                     }
@@ -487,8 +499,9 @@ namespace GalriVia.ClientIPC
                     {
                         lock (hotkeyInfoDictionaryLocker)
                         {
+                            List<int> keys = new List<int>(info.KeyList);
                             this.hotkeyInfoDictionary[info.FunctionId].KeyList.Clear();
-                            this.hotkeyInfoDictionary[info.FunctionId].KeyList = new List<int>(info.KeyList);
+                            this.hotkeyInfoDictionary[info.FunctionId].KeyList = keys;
                             this.hotkeyInfoDictionary[info.FunctionId].ColdTime = info.ColdTime;
                             this.hotkeyInfoDictionary[info.FunctionId].TimeStamp = info.TimeStamp;
                         }
@@ -536,8 +549,9 @@ namespace GalriVia.ClientIPC
                 {
                     lock (hotkeyInfoDictionaryLocker)
                     {
+                        List<int> keys = new List<int>(keyInfo.KeyList);
                         this.hotkeyInfoDictionary[keyInfo.FunctionId].KeyList.Clear();
-                        this.hotkeyInfoDictionary[keyInfo.FunctionId].KeyList = new List<int>(keyInfo.KeyList);
+                        this.hotkeyInfoDictionary[keyInfo.FunctionId].KeyList = keys;
                         this.hotkeyInfoDictionary[keyInfo.FunctionId].ColdTime = keyInfo.ColdTime;
                         this.hotkeyInfoDictionary[keyInfo.FunctionId].TimeStamp = keyInfo.TimeStamp;
                     }
@@ -613,8 +627,8 @@ namespace GalriVia.ClientIPC
             {
                 lock (hotkeyInfoDictionaryLocker)
                 {
-                    // The dictionary is cleared right after sending. A resend on timeout then
-                    // reads the empty dictionary and sends an empty list.
+                    // The dictionary is cleared right after sending. A resend on timeout sends the
+                    // list that was sent here.
                     SendHotkeySettingRequest(ActionType.CLIENT_UNREGISTER_REQUEST, this.hotkeyInfoDictionary.Values.ToList());
 
                     this.hotkeyInfoDictionary.Clear();
@@ -652,6 +666,7 @@ namespace GalriVia.ClientIPC
                         this.regUpdateResponseTimer.Start();
                         break;
                     case ActionType.CLIENT_UNREGISTER_REQUEST:
+                        this.unregisterRequestList = list;
                         this.unregisterResponseTimer.Start();
                         break;
                 }
@@ -879,7 +894,7 @@ namespace GalriVia.ClientIPC
                 // several complete packets, so parse in a loop until it returns null.
                 while ((packet = this.userClient.parser.TryParseMessage()) != null)
                 {
-                    string msg = Encoding.ASCII.GetString(packet.MsgContent);
+                    string msg = Encoding.UTF8.GetString(packet.MsgContent);
 
                     Console.WriteLine(String.Format(Encrypt.TEXT("[INFO] packet.message:{0}"), msg));
 
@@ -896,13 +911,14 @@ namespace GalriVia.ClientIPC
                 // further receiving.
                 if (this.userClient.tcpClient != null && this.userClient.tcpClient.Connected)
                 {
+                    // This read is decoded before the next read starts to fill the same buffer.
+                    string res = Encoding.UTF8.GetString(userClient.buffer, 0, readCount);
                     this.userClient.ns.BeginRead(this.userClient.buffer, 0, BUFFER_SIZE, ReceiveTcpMessage, this.userClient);
 
                     if (this.OnReceiveMessage != null)
                     {
                         // This handler receives the raw text of the whole read, framing bytes
                         // included. It fires once per read, not once per parsed packet.
-                        string res = Encoding.UTF8.GetString(userClient.buffer, 0, readCount);
                         this.OnReceiveMessage(this, res.Trim());
                     }
                 }
@@ -917,6 +933,9 @@ namespace GalriVia.ClientIPC
                     }
                     
                     Console.WriteLine(String.Format(Encrypt.TEXT("[ERROR] 接收Tcp数据失败:{0}{1}{2}"), exception.Message, Environment.NewLine, exception.StackTrace));
+
+                    // As for a closed stream, the client is closed and the heartbeat stops.
+                    this.DisConnect();
                 }
                 else
                 {

@@ -38,7 +38,7 @@ namespace GalriVia.ClientIPC.PacketWrapper
         /// </summary>
         /// <param name="packet">待打印的包</param>
         /// <returns>16进制数字符串，“ 0x?? ”格式</returns>
-        public static string ToString(this byte[] packet)
+        public static string ToHexString(this byte[] packet)
         {
             // A null packet produces an empty string.
             StringBuilder ret = new StringBuilder();
