@@ -49,17 +49,19 @@ namespace Tests
         }
 
         [Fact]
-        public void DateTriggerRaisesDayChangeOnceForAMovedZeroPointAndForTheFirstEntry()
+        public void DateTriggerRaisesEachChangeOnceForAMovedZeroPointAndForTheFirstEntry()
         {
             // xunit waits for every operation started under its synchronization context, and the
             // trigger's worker never ends: start the triggers outside it.
             SynchronizationContext.SetSynchronizationContext(null);
-            int moved = 0;
+            int moved = 0, weeks = 0;
             DateTrigger trigger = new DateTrigger { Interval = 20 };
             trigger.DateChanged += (s, e) => Interlocked.Increment(ref moved);
-            trigger.ZeroPointSeekSecond = 24 * 3600;
+            trigger.WeekChanged += (s, e) => Interlocked.Increment(ref weeks);
+            trigger.ZeroPointSeekSecond = 7 * 24 * 3600;
             Thread.Sleep(2500);
             Assert.Equal(1, moved);
+            Assert.Equal(1, weeks);
 
             int entered = 0;
             DateTrigger signIn = new DateTrigger { Interval = 20 };

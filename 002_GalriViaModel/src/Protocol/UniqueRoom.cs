@@ -24,8 +24,8 @@ namespace GalriVia.Model.Protocol
         }
 
         /// <summary>
-        /// Two rooms are equal when their "PlatformId|RoomName" strings give the same hash code. A
-        /// null part is formatted as empty text.
+        /// Two rooms are equal when their PlatformId and RoomName are equal. A null part counts as
+        /// empty text.
         /// </summary>
         public override bool Equals(object obj)
         {
@@ -39,7 +39,7 @@ namespace GalriVia.Model.Protocol
             }
             UniqueRoom comparisonNode = obj as UniqueRoom;
            
-            return comparisonNode.GetHashCode() == this.GetHashCode();
+            return (comparisonNode.PlatformId ?? "") == (this.PlatformId ?? "") && (comparisonNode.RoomName ?? "") == (this.RoomName ?? "");
         }
 
         /// <summary>

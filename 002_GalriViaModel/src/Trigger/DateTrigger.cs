@@ -29,8 +29,8 @@ namespace GalriVia.Model.Trigger
         }
 
         /// <summary>
-        /// Seconds subtracted from the clock before the day check. For example, 3600 moves the day
-        /// boundary from midnight to 01:00.
+        /// Seconds subtracted from the clock before the day, week, month and year checks. For
+        /// example, 3600 moves the day boundary from midnight to 01:00.
         /// </summary>
         public int ZeroPointSeekSecond
         {
@@ -119,9 +119,7 @@ namespace GalriVia.Model.Trigger
         private bool IsTriggerNewDate(DateTime Last)
         {
             DateTime Now = this.DateTimeZeroPointSeekSecond();
-            // Only the day of the month is compared, so the same day number in a different month
-            // does not count as a change here.
-            if (Last.Day != Now.Day)
+            if (Last.Date != Now.Date)
             {
                 if (DateChanged != null)
                 {
@@ -140,7 +138,7 @@ namespace GalriVia.Model.Trigger
         private bool IsTriggerNewWeek(DateTime Last)
         {
             int LastWeekNum = GalriVia.DateTimeBLL.WeekStartStampByDate(Last);
-            int NowWeekNum = GalriVia.DateTimeBLL.WeekStartStampByDate(DateTime.Now);
+            int NowWeekNum = GalriVia.DateTimeBLL.WeekStartStampByDate(this.DateTimeZeroPointSeekSecond());
 
             if (LastWeekNum != NowWeekNum)
             {
@@ -158,7 +156,7 @@ namespace GalriVia.Model.Trigger
 
         private bool IsTriggerNewMonth(DateTime Last)
         {
-            if (Last.Month != DateTime.Now.Month)
+            if (Last.Month != this.DateTimeZeroPointSeekSecond().Month)
             {
                 if (MonthChanged != null)
                 {
@@ -174,7 +172,7 @@ namespace GalriVia.Model.Trigger
 
         private bool IsTriggerNewYear(DateTime Last)
         {
-            if (Last.Year != DateTime.Now.Year)
+            if (Last.Year != this.DateTimeZeroPointSeekSecond().Year)
             {
                 if (YearChanged != null)
                 {
