@@ -53,7 +53,7 @@ namespace Calabash.Dialog.Model
             {
                 return false;
             }
-            return (obj as ConnectTipCell).GetHashCode() == this.GetHashCode();
+            return (obj as ConnectTipCell).PlatformId == this.PlatformId;
         }
     }
 

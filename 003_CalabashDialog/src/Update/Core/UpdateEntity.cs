@@ -20,6 +20,7 @@ namespace Calabash.Dialog.Update.Core
         private readonly string UNZIP_DIR = Path.Combine(DirectoryBLL.TempDirectory, "Calabash", "Downloads", GuidBLL.GetGuidLetters());
         private Splash.Core.DriveWidget _drive = new Splash.Core.DriveWidget() { ProgressUnit = 10 };
         private bool _updateLock = false;
+        private bool _eventInitialized = false;
         internal String URL { get; set; }
         internal event ProgressChangedHandler OnProgressChanged;
         internal void Update()
@@ -52,6 +53,12 @@ namespace Calabash.Dialog.Update.Core
         }
         private void InitializeEvent()
         {
+            // The handlers are added on the first Update only; a later Update reuses them.
+            if (this._eventInitialized)
+            {
+                return;
+            }
+            this._eventInitialized = true;
             this._drive.OnProgressChanged += OnProgressChanged;
             this._drive.OnProgressChanged += (s, e) =>
             {
@@ -79,8 +86,12 @@ namespace Calabash.Dialog.Update.Core
                             sumLen += len;
                             System.Windows.Forms.Application.DoEvents();
                             ms.Write(buf, 0, len);
+                            // An unknown length (-1) reports no progress until the download ends.
+                            if (0 < fileSize)
+                            {
+                                handler(len * 1.0 / fileSize * weight);
+                            }
                             len = fs.Read(buf, 0, buf.Length);
-                            handler(len * 1.0 / fileSize * weight);
                         }
                         ms.Close();
                     }
