@@ -29,6 +29,9 @@ namespace TaobaoLiveTools
         private Dictionary<string, int> _taskWeight = new Dictionary<string, int>();
 
         private Dictionary<string, int> _tempTeskWeight = new Dictionary<string, int>();
+
+        // 某个任务失败时置位：进度不再等待，改为提示手动下载
+        private volatile bool _updateFailed = false;
         #endregion
 
         #region public properties
@@ -153,7 +156,7 @@ namespace TaobaoLiveTools
                     foreach (TaskArgsModel en in _autoUpdateTasks)
                     {
                         double count = 0;//每个任务的计数
-                        while (count < _tempTeskWeight[en.Guid] || _tempTeskWeight[en.Guid] < _taskWeight[en.Guid])
+                        while (!_updateFailed && (count < _tempTeskWeight[en.Guid] || _tempTeskWeight[en.Guid] < _taskWeight[en.Guid]))
                         {
                             if (count >= _tempTeskWeight[en.Guid])
                             {
@@ -184,6 +187,11 @@ namespace TaobaoLiveTools
                     //所有任务结果
                     this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new ThreadStart(() =>
                     {
+                        if (this._updateFailed)
+                        {
+                            ContentTextBlock.Text = Encrypt.TEXT("更新失败，请点击手动下载。");
+                            return;
+                        }
                         this.UpdateInstallProgress(100);
                         DialogQuestion dlg = DialogFactory.CreateDialog(typeof(DialogQuestion)) as DialogQuestion;
                         dlg.Title = Encrypt.TEXT("退出");
@@ -235,6 +243,7 @@ namespace TaobaoLiveTools
                 catch (Exception ex)
                 {
                     ConsoleBLL.LogError(ex);
+                    this._updateFailed = true;
                 }
             };
             taskWorker.RunWorkerAsync();
@@ -258,11 +267,13 @@ namespace TaobaoLiveTools
         {
             if (string.IsNullOrEmpty(model.FileToUnzip))
             {
+                this._updateFailed = true;
                 return;
             }
 
             if (!FileIO.ExistFile(model.FileToUnzip))
             {
+                this._updateFailed = true;
                 return;
             }
 
@@ -283,6 +294,7 @@ namespace TaobaoLiveTools
 
             if (!DirectoryBLL.DirectoryExsits(model.SourcePath))
             {
+                this._updateFailed = true;
                 return;
             }
 
@@ -295,6 +307,7 @@ namespace TaobaoLiveTools
             List<FileInfo> listFile = FileIO.ListAllFiles(model.SourcePath);
             if (listFile == null || listFile.Count == 0)
             {
+                this._updateFailed = true;
                 return;
             }
 

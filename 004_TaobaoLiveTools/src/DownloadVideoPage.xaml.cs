@@ -203,7 +203,10 @@ namespace TaobaoLiveTools
             }
             catch (Exception)
             {
-
+                // The download never started: say so, and leave the page free.
+                TipDialogWindow tipDialog = new TipDialogWindow("Msg", "回放视频下载失败");
+                tipDialog.ShowDialog();
+                return;
             }
 
             IsEngineBussy = true;
