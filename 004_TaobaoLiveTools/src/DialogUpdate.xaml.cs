@@ -147,6 +147,7 @@ namespace TaobaoLiveTools
 
         private void SynBusinessTask()
         {
+            this._updateFailed = false;
             BackgroundWorker worker = new BackgroundWorker();
             worker.DoWork += new DoWorkEventHandler
                 ((object sender, DoWorkEventArgs e) =>
