@@ -87,16 +87,13 @@ namespace GalriVia
 
         public void Analysis(string command, System.Action<bool> action)
         {
-            // Each run has its own process, so runs started together do not share one. Each
-            // handler serves its own run: it removes itself when that run completes.
+            // Each run has its own process, so its handler hears only that run, and runs started
+            // together do not share one.
             FFmpegProcess ffmpeg = new FFmpegProcess();
-            CompletedEventHandler handler = null;
-            handler = (a, b) =>
+            ffmpeg.Completed += (a, b) =>
             {
-                ffmpeg.Completed -= handler;
                 action?.Invoke(CompletionStatus.Success == b.Status);
             };
-            ffmpeg.Completed += handler;
             TaskFactory taskFactory = new TaskFactory();
             taskFactory.StartNew(() =>
             {
