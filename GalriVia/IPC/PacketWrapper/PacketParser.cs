@@ -1,21 +1,6 @@
 using System;
-using System.Collections.Generic;
-using System.Net.Sockets;
 using System.IO;
 using GalriVia.ClientIPC.PacketWrapper;
-
-namespace GalriVia.Excep
-{
-    public class LoginException : ApplicationException
-    {
-        public LoginException()
-        {
-        }
-        public LoginException(string message) : base(message)
-        {
-        }
-    }
-}
 
 namespace GalriVia.IPC.PacketWrapper
 {
@@ -41,12 +26,12 @@ namespace GalriVia.IPC.PacketWrapper
                     using (MemoryStream ms = new MemoryStream(packetBuffer.Data))
                     {
                         BinaryReader br = new BinaryReader(ms);
-                        int orizon = br.ReadInt32();
+                        int msgOption = br.ReadInt32();
                         int dataLength = br.ReadInt32();//包的大小
                         if ((packetBuffer.Length - PacketHead.Length) >= dataLength)//检查是否传输完毕
                         {
                             //构造包头
-                            PacketHead head = new PacketHead(orizon, dataLength);
+                            PacketHead head = new PacketHead(msgOption, dataLength);
                             byte[] data = br.ReadBytes(dataLength);//包头后的字节数组
                             //构造包对象
                             PacketMessage packet = new PacketMessage(head, data);
