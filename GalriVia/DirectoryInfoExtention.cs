@@ -30,10 +30,10 @@ namespace GalriVia
 
         public static DirectoryTire GetDirectorieTire(this DirectoryInfo directory, int deep)
         {
-            var tire = new DirectoryTire();
-            tire.Root = new DirectoryNode(tire) { Directory = directory };
-            FindDirectories(directory, tire.Root, 0, deep);
-            return tire;
+            var trie = new DirectoryTire();
+            trie.Root = new DirectoryNode(trie) { Directory = directory };
+            FindDirectories(directory, trie.Root, 0, deep);
+            return trie;
         }
 
         /// <summary>
@@ -86,13 +86,13 @@ namespace GalriVia
             foreach (FileSystemAccessRule item in directory.GetAccessControl().GetAccessRules(true, true, typeof(NTAccount)))
             {
                 // A SID that cannot be mapped to an account name stays a SID and matches none.
-                IdentityReference res = item.IdentityReference;
-                FileSystemRights rig = item.FileSystemRights;
-                AccessControlType action = item.AccessControlType;
+                IdentityReference identity = item.IdentityReference;
+                FileSystemRights rights = item.FileSystemRights;
+                AccessControlType accessType = item.AccessControlType;
 
-                if (users.Contains(res.Value) && rig.HasFlag(FileSystemRights.ReadData))
+                if (users.Contains(identity.Value) && rights.HasFlag(FileSystemRights.ReadData))
                 {
-                    hasPermission = action.Equals(AccessControlType.Allow);
+                    hasPermission = accessType.Equals(AccessControlType.Allow);
                     break;
                 }
             }

@@ -24,7 +24,7 @@ namespace GalriVia
             }
             #endregion
 
-            #region Public Attributs
+            #region Public Attributes
             public TipType type;
             public string msg;
             #endregion

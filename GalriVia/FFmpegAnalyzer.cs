@@ -90,9 +90,9 @@ namespace GalriVia
             // Each run has its own process, so its handler hears only that run, and runs started
             // together do not share one.
             FFmpegProcess ffmpeg = new FFmpegProcess();
-            ffmpeg.Completed += (a, b) =>
+            ffmpeg.Completed += (sender, e) =>
             {
-                action?.Invoke(CompletionStatus.Success == b.Status);
+                action?.Invoke(CompletionStatus.Success == e.Status);
             };
             TaskFactory taskFactory = new TaskFactory();
             taskFactory.StartNew(() =>
@@ -114,9 +114,9 @@ namespace GalriVia
             TaskFactory taskFactory = new TaskFactory();
             taskFactory.StartNew(() =>
             {
-                foreach (string comm in commands)
+                foreach (string command in commands)
                 {
-                    ffmpeg.RunFFmpeg(comm);
+                    ffmpeg.RunFFmpeg(command);
                     ffmpeg.Cancel();
                 }
             });

@@ -40,7 +40,7 @@ namespace GalriVia.Agent
         {
             BackgroundWorker worker = new BackgroundWorker();
             // 1 .启动更新过的agent
-            worker.DoWork += (e1, v1) =>
+            worker.DoWork += (sender, e) =>
             {
                 // 获取本机IP
                 Network.MyAddressIP();
@@ -79,19 +79,19 @@ namespace GalriVia.Agent
                 }
             };
             // 2. 15分钟之后杀掉更新的agent
-            worker.RunWorkerCompleted += (e1, v1) =>
+            worker.RunWorkerCompleted += (sender, e) =>
             {
                 // The kill timer starts only after the launch step finishes. It runs even when the
                 // executable was not found.
                 BackgroundWorker workerKiller = new BackgroundWorker();
                 // 计时
-                workerKiller.DoWork += (e2, v2) =>
+                workerKiller.DoWork += (killerSender, killerArgs) =>
                 {
                     // 900000 ms is 15 minutes.
                     Thread.Sleep(900000);
                 };
                 // 杀掉更新agent
-                workerKiller.RunWorkerCompleted += (e2, v2) =>
+                workerKiller.RunWorkerCompleted += (killerSender, killerArgs) =>
                 {
                     SysCtrl.TaskkillByProgressName("agent_update");
                     // The ".vshost" name also covers the host process when the agent runs from
@@ -118,8 +118,8 @@ namespace GalriVia.Agent
         /// </summary>
         private static void CheckToService()
         {
-            Check2 c = new Check2();
-            c.start(0, Check2.Type.shagent, 1, "", "", "", "");
+            ServiceCheck check = new ServiceCheck();
+            check.start(0, ServiceCheck.Type.shagent, 1, "", "", "", "");
         }
     }
 }

@@ -11,7 +11,7 @@ namespace GalriVia.Async
         public static void StartAsyncByBackgroundWorker(AsyncHandler callback)
         {
             BackgroundWorker worker = new BackgroundWorker();
-            worker.DoWork += (s1, e1) =>
+            worker.DoWork += (sender, e) =>
                 {
                     callback();
                 };

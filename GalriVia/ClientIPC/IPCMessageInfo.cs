@@ -12,7 +12,7 @@ namespace GalriVia.ClientIPC
         public TcpClient tcpClient;
         public UdpClient udpClient;
         public NetworkStream ns;
-        public IPC.PacketWrapper.PacketParser parser;
+        public PacketParser parser;
         public byte[] buffer;
         
         public User(int uid,TcpClient tcpClient,int bufferSize)
@@ -79,29 +79,29 @@ namespace GalriVia.ClientIPC
         {
             switch (this.KeyCode)
             {
-                case 13:
+                case KeyCodeDefinitions.ENTER:
                     this.KeyText = "Enter";
                     break;
-                case 32:
+                case KeyCodeDefinitions.SPACE:
                     this.KeyText = "Space";
                     break;
-                case 8:
+                case KeyCodeDefinitions.BACK:
                     this.KeyText = "Back";
                     break;
-                case 160:
-                case 161:
+                case KeyCodeDefinitions.SYSKEY_LEFT_SHIFT:
+                case KeyCodeDefinitions.SYSKEY_RIGHT_SHIFT:
                     this.KeyText = "Shift";
                     break;
-                case 40:
+                case KeyCodeDefinitions.ARROW_DOWN:
                     this.KeyText = "↓";
                     break;
-                case 37:
+                case KeyCodeDefinitions.ARROW_LEFT:
                     this.KeyText = "←";
                     break;
-                case 38:
+                case KeyCodeDefinitions.ARROW_UP:
                     this.KeyText = "↑";
                     break;
-                case 39:
+                case KeyCodeDefinitions.ARROW_RIGHT:
                     this.KeyText = "→";
                     break;
             }

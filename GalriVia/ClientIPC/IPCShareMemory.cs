@@ -29,7 +29,7 @@ namespace GalriVia.ClientIPC
         /// Every block is exactly 1024 bytes, and reads and writes always move a full 1024 bytes. A
         /// message longer than that cannot fit.
         /// </summary>
-        private const long MEMORY_SIZE = 1024;
+        private const int MEMORY_SIZE = 1024;
 
         private ShareMemory keyboardStateMessageMem;
         private ShareMemory mouseStatePressKeyMessageMem;
@@ -255,19 +255,19 @@ namespace GalriVia.ClientIPC
                     // Exactly 1024 bytes are written from the encoded content, whatever its
                     // length. Content with a different byte count depends on how ShareMemory.Write
                     // handles the size.
-                    keyboardStateMessageMem.Write(Encoding.ASCII.GetBytes(content), 0, 1024);
+                    keyboardStateMessageMem.Write(Encoding.ASCII.GetBytes(content), 0, MEMORY_SIZE);
                     break;
                 case MouseStatePressKeyMessageMemName:
-                    mouseStatePressKeyMessageMem.Write(Encoding.ASCII.GetBytes(content), 0, 1024);
+                    mouseStatePressKeyMessageMem.Write(Encoding.ASCII.GetBytes(content), 0, MEMORY_SIZE);
                     break;
                 case MouseStateScrollMessageMemName:
-                    mouseStateScrollMessageMem.Write(Encoding.ASCII.GetBytes(content), 0, 1024);
+                    mouseStateScrollMessageMem.Write(Encoding.ASCII.GetBytes(content), 0, MEMORY_SIZE);
                     break;
                 case MouseStateMoveMessageMemName:
-                    mouseStateMoveMessageMem.Write(Encoding.ASCII.GetBytes(content), 0, 1024);
+                    mouseStateMoveMessageMem.Write(Encoding.ASCII.GetBytes(content), 0, MEMORY_SIZE);
                     break;
                 case SettingMessageMemName:
-                    settingMessageMem.Write(Encoding.ASCII.GetBytes(content), 0, 1024);
+                    settingMessageMem.Write(Encoding.ASCII.GetBytes(content), 0, MEMORY_SIZE);
                     break;
                 default:
                     break;

@@ -99,7 +99,7 @@ namespace GalriVia.ClientIPC
 
         #endregion
 
-        #region Const Vlaue
+        #region Const Value
 
         // 发送心跳包的定时
         private const int SEND_HEARTBEAT_INTERVAL = 30000;
@@ -429,8 +429,8 @@ namespace GalriVia.ClientIPC
 		/// </summary>
 		/// <param name="functionId"></param>
 		/// <param name="keyList"></param>
-		/// <param name="codeTime"></param>
-		public bool UpdateHotkey(int functionId, List<int> keyList, int codeTime)
+		/// <param name="coldTime"></param>
+		public bool UpdateHotkey(int functionId, List<int> keyList, int coldTime)
         {
             try
             {
@@ -445,7 +445,7 @@ namespace GalriVia.ClientIPC
                         List<int> keys = new List<int>(keyList);
                         this.hotkeyInfoDictionary[functionId].KeyList.Clear();
                         this.hotkeyInfoDictionary[functionId].KeyList = keys;
-                        this.hotkeyInfoDictionary[functionId].ColdTime = codeTime;
+                        this.hotkeyInfoDictionary[functionId].ColdTime = coldTime;
                         this.hotkeyInfoDictionary[functionId].TimeStamp = IPCUtils.GetTimeStampMs();
                     }
 
@@ -457,7 +457,7 @@ namespace GalriVia.ClientIPC
                 {
                     // An unknown functionId is added as a new entry, with an empty first argument,
                     // and then sent as an update, not a register.
-                    HotkeyRequestInfo info = new HotkeyRequestInfo("", functionId, keyList, codeTime, IPCUtils.GetTimeStampMs());
+                    HotkeyRequestInfo info = new HotkeyRequestInfo("", functionId, keyList, coldTime, IPCUtils.GetTimeStampMs());
                     lock (hotkeyInfoDictionaryLocker)
                     {
                         if (!hotkeyInfoDictionary.ContainsKey(info.FunctionId))
@@ -804,7 +804,6 @@ namespace GalriVia.ClientIPC
                 }
 
                 string returnMessage = Encoding.UTF8.GetString(receiveBytes, 0, receiveBytes.Length);
-                returnMessage.Split(new char[] { ',' });
 
                 if (!String.IsNullOrEmpty(returnMessage))
                 {
@@ -963,14 +962,13 @@ namespace GalriVia.ClientIPC
             {
                 JObject messageObj = JsonConvert.DeserializeObject<JObject>(messageString);
                 // Messages without MessageType or Action are rejected before dispatch. MessageType
-                // is read but takes no part in choosing the handler.
+                // takes no part in choosing the handler.
                 if (messageObj["MessageType"] == null || messageObj["Action"] == null)
                 {
                     Console.WriteLine("ParseMessage failed:" + messageString);
                     return false;
                 }
 
-                string messageType = messageObj["MessageType"].ToString();
                 string strAction = messageObj["Action"].ToString();
                 int actionValue = -1;
                 // If Action is not an integer, TryParse leaves 0. The message is then handled as

@@ -4,7 +4,7 @@ using GalriVia.Agent;
 
 namespace GalriVia
 {
-    public class Check2
+    public class ServiceCheck
     {
         public enum Type
         {
