@@ -299,11 +299,11 @@ namespace CalabashFont
         /// Builds a font of the given family at size 15 with normal weight; style, colour and
         /// decorations keep their type defaults.
         /// </summary>
-        public static WpfFont.WpfFontStyle generateWpfFontStyle(string p)
+        public static WpfFont.WpfFontStyle generateWpfFontStyle(string familyName)
         {
             return new WpfFont.WpfFontStyle()
             {
-                Family = new System.Windows.Media.FontFamily(p),
+                Family = new System.Windows.Media.FontFamily(familyName),
                 fontSize = 15,
                 Weight = FontWeights.Normal
             };
@@ -339,8 +339,7 @@ namespace CalabashFont
         /// </summary>
         public string ToJson()
         {
-            string str = Newtonsoft.Json.JsonConvert.SerializeObject(this);
-            return str;
+            return Newtonsoft.Json.JsonConvert.SerializeObject(this);
         }
 
     }
@@ -370,9 +369,7 @@ namespace CalabashFont
             {
                 Newtonsoft.Json.JsonSerializer jsonSerializer = new Newtonsoft.Json.JsonSerializer();
                 System.IO.StringReader sr = new System.IO.StringReader(json);
-                object o = jsonSerializer.Deserialize(new Newtonsoft.Json.JsonTextReader(sr), typeof(CalabashFont.WpfFont.WpfFontStyle));
-                CalabashFont.WpfFont.WpfFontStyle student = o as CalabashFont.WpfFont.WpfFontStyle;
-                return student;
+                return jsonSerializer.Deserialize(new Newtonsoft.Json.JsonTextReader(sr), typeof(CalabashFont.WpfFont.WpfFontStyle)) as CalabashFont.WpfFont.WpfFontStyle;
             }
             catch
             {
@@ -671,9 +668,7 @@ namespace CalabashFont
             {
                 Newtonsoft.Json.JsonSerializer jsonSerializer = new Newtonsoft.Json.JsonSerializer();
                 System.IO.StringReader sr = new System.IO.StringReader(json);
-                object o = jsonSerializer.Deserialize(new Newtonsoft.Json.JsonTextReader(sr), typeof(CalabashFont.WpfColor));
-                CalabashFont.WpfColor student = o as CalabashFont.WpfColor;
-                return student;
+                return jsonSerializer.Deserialize(new Newtonsoft.Json.JsonTextReader(sr), typeof(CalabashFont.WpfColor)) as CalabashFont.WpfColor;
             }
             catch
             {

@@ -37,9 +37,9 @@ namespace GalriVia.Model.Protocol
             {
                 return false;
             }
-            UniqueRoom comparisonNode = obj as UniqueRoom;
+            UniqueRoom comparisonRoom = obj as UniqueRoom;
            
-            return (comparisonNode.PlatformId ?? "") == (this.PlatformId ?? "") && (comparisonNode.RoomName ?? "") == (this.RoomName ?? "");
+            return (comparisonRoom.PlatformId ?? "") == (this.PlatformId ?? "") && (comparisonRoom.RoomName ?? "") == (this.RoomName ?? "");
         }
 
         /// <summary>
