@@ -19,9 +19,9 @@ namespace Calabash.Dialog.Model {
             if (false == this.History.ContainsKey(room.PlatformId)) {
                 this.History.Add(room.PlatformId, new RoomHistory());
             }
-            RoomHistory _history = this.History[room.PlatformId];
-            _history.Max = this.Max;
-            _history.Add(room.RoomName);
+            RoomHistory roomHistory = this.History[room.PlatformId];
+            roomHistory.Max = this.Max;
+            roomHistory.Add(room.RoomName);
         }
 
         public void Remove (UniqueRoom room) {
@@ -31,8 +31,8 @@ namespace Calabash.Dialog.Model {
             if (false == this.History.ContainsKey(room.PlatformId)) {
                 return;
             }
-            RoomHistory _history = this.History[room.PlatformId];
-            _history.Remove(room.RoomName);
+            RoomHistory roomHistory = this.History[room.PlatformId];
+            roomHistory.Remove(room.RoomName);
         }
 
         private bool IllegalRoom(UniqueRoom room) {

@@ -22,66 +22,66 @@ namespace Calabash.Dialog.ViewModel
                     {
                         return;
                     }
-                    Grid test = sender.Parent as Grid;
-                    if (null == test.Parent || false == test.Parent is Border)
+                    Grid templateGrid = sender.Parent as Grid;
+                    if (null == templateGrid.Parent || false == templateGrid.Parent is Border)
                     {
                         return;
                     }
-                    Border test2 = test.Parent as Border;
-                    if (null == test2.Parent || false == test2.Parent is Grid)
+                    Border tabBorder = templateGrid.Parent as Border;
+                    if (null == tabBorder.Parent || false == tabBorder.Parent is Grid)
                     {
                         return;
                     }
-                    Grid test3 = test2.Parent as Grid;
-                    if (null == test3.TemplatedParent || false == test3.TemplatedParent is TabItem)
+                    Grid templateRoot = tabBorder.Parent as Grid;
+                    if (null == templateRoot.TemplatedParent || false == templateRoot.TemplatedParent is TabItem)
                     {
                         return;
                     }
-                    TabItem test4 = test3.TemplatedParent as TabItem;
-                    if (null == test4.Parent || false == test4.Parent is TabControl)
+                    TabItem tabItem = templateRoot.TemplatedParent as TabItem;
+                    if (null == tabItem.Parent || false == tabItem.Parent is TabControl)
                     {
                         return;
                     }
-                    TabControl test5 = test4.Parent as TabControl;
-                    if (null == test5 || null == test5.Items || 2 >= test5.Items.Count)
+                    TabControl tabControl = tabItem.Parent as TabControl;
+                    if (null == tabControl || null == tabControl.Items || 2 >= tabControl.Items.Count)
                     {
                         return;
                     }
-                    if (null == test5.Parent || false == test5.Parent is Grid)
+                    if (null == tabControl.Parent || false == tabControl.Parent is Grid)
                     {
                         return;
                     }
-                    Grid test6 = test5.Parent as Grid;
-                    if (null == test6.Parent || false == test6.Parent is StackPanel)
+                    Grid tabControlGrid = tabControl.Parent as Grid;
+                    if (null == tabControlGrid.Parent || false == tabControlGrid.Parent is StackPanel)
                     {
                         return;
                     }
-                    StackPanel test7 = test6.Parent as StackPanel;
-                    if (null == test7.Parent || false == test7.Parent is Grid)
+                    StackPanel stackPanel = tabControlGrid.Parent as StackPanel;
+                    if (null == stackPanel.Parent || false == stackPanel.Parent is Grid)
                     {
                         return;
                     }
-                    Grid test8 = test7.Parent as Grid;
-                    if (null == test8.Parent || false == test8.Parent is Grid)
+                    Grid contentGrid = stackPanel.Parent as Grid;
+                    if (null == contentGrid.Parent || false == contentGrid.Parent is Grid)
                     {
                         return;
                     }
-                    Grid test9 = test8.Parent as Grid;
-                    if (null == test9.Parent || false == test9.Parent is Grid)
+                    Grid marginGrid = contentGrid.Parent as Grid;
+                    if (null == marginGrid.Parent || false == marginGrid.Parent is Grid)
                     {
                         return;
                     }
-                    Grid test10 = test9.Parent as Grid;
-                    if (null == test10.Parent || false == test10.Parent is DialogChoosePlatform)
+                    Grid rootGrid = marginGrid.Parent as Grid;
+                    if (null == rootGrid.Parent || false == rootGrid.Parent is DialogChoosePlatform)
                     {
                         return;
                     }
-                    DialogChoosePlatform test11 = test10.Parent as DialogChoosePlatform;
-                    if (null == test11)
+                    DialogChoosePlatform dialog = rootGrid.Parent as DialogChoosePlatform;
+                    if (null == dialog)
                     {
                         return;
                     }
-                    test11.RemoveSceneByGuid(test4.Tag.ToString());
+                    dialog.RemoveSceneByGuid(tabItem.Tag.ToString());
                 });
             }
         }
@@ -96,66 +96,66 @@ namespace Calabash.Dialog.ViewModel
                     {
                         return;
                     }
-                    Grid test = sender.Parent as Grid;
-                    if (null == test.Parent || false == test.Parent is Border)
+                    Grid templateGrid = sender.Parent as Grid;
+                    if (null == templateGrid.Parent || false == templateGrid.Parent is Border)
                     {
                         return;
                     }
-                    Border test2 = test.Parent as Border;
-                    if (null == test2.Parent || false == test2.Parent is Grid)
+                    Border tabBorder = templateGrid.Parent as Border;
+                    if (null == tabBorder.Parent || false == tabBorder.Parent is Grid)
                     {
                         return;
                     }
-                    Grid test3 = test2.Parent as Grid;
-                    if (null == test3.TemplatedParent || false == test3.TemplatedParent is TabItem)
+                    Grid templateRoot = tabBorder.Parent as Grid;
+                    if (null == templateRoot.TemplatedParent || false == templateRoot.TemplatedParent is TabItem)
                     {
                         return;
                     }
-                    TabItem test4 = test3.TemplatedParent as TabItem;
-                    if (null == test4.Parent || false == test4.Parent is TabControl)
+                    TabItem tabItem = templateRoot.TemplatedParent as TabItem;
+                    if (null == tabItem.Parent || false == tabItem.Parent is TabControl)
                     {
                         return;
                     }
-                    TabControl test5 = test4.Parent as TabControl;
-                    if (null == test5 || null == test5.Items)
+                    TabControl tabControl = tabItem.Parent as TabControl;
+                    if (null == tabControl || null == tabControl.Items)
                     {
                         return;
                     }
-                    if (null == test5.Parent || false == test5.Parent is Grid)
+                    if (null == tabControl.Parent || false == tabControl.Parent is Grid)
                     {
                         return;
                     }
-                    Grid test6 = test5.Parent as Grid;
-                    if (null == test6.Parent || false == test6.Parent is StackPanel)
+                    Grid tabControlGrid = tabControl.Parent as Grid;
+                    if (null == tabControlGrid.Parent || false == tabControlGrid.Parent is StackPanel)
                     {
                         return;
                     }
-                    StackPanel test7 = test6.Parent as StackPanel;
-                    if (null == test7.Parent || false == test7.Parent is Grid)
+                    StackPanel stackPanel = tabControlGrid.Parent as StackPanel;
+                    if (null == stackPanel.Parent || false == stackPanel.Parent is Grid)
                     {
                         return;
                     }
-                    Grid test8 = test7.Parent as Grid;
-                    if (null == test8.Parent || false == test8.Parent is Grid)
+                    Grid contentGrid = stackPanel.Parent as Grid;
+                    if (null == contentGrid.Parent || false == contentGrid.Parent is Grid)
                     {
                         return;
                     }
-                    Grid test9 = test8.Parent as Grid;
-                    if (null == test9.Parent || false == test9.Parent is Grid)
+                    Grid marginGrid = contentGrid.Parent as Grid;
+                    if (null == marginGrid.Parent || false == marginGrid.Parent is Grid)
                     {
                         return;
                     }
-                    Grid test10 = test9.Parent as Grid;
-                    if (null == test10.Parent || false == test10.Parent is DialogChoosePlatform)
+                    Grid rootGrid = marginGrid.Parent as Grid;
+                    if (null == rootGrid.Parent || false == rootGrid.Parent is DialogChoosePlatform)
                     {
                         return;
                     }
-                    DialogChoosePlatform test11 = test10.Parent as DialogChoosePlatform;
-                    if(null == test11)
+                    DialogChoosePlatform dialog = rootGrid.Parent as DialogChoosePlatform;
+                    if(null == dialog)
                     {
                         return;
                     }
-                    test11.AddNewScene();
+                    dialog.AddNewScene();
                 });
             }
         }

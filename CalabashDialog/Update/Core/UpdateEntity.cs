@@ -32,8 +32,8 @@ namespace Calabash.Dialog.Update.Core
             this._updateLock = true;
             DirectoryBLL.CreateFolder(ZIP_FOLDER, FileAttributes.Normal);
             this.InitializeEvent();
-            this._drive.Add((object s, SubProgressChangedHandler t, int w) => Download(t, w), 100);
-            this._drive.Add((object s, SubProgressChangedHandler t, int w) => Unzip(t, w), 50);
+            this._drive.Add((object sender, SubProgressChangedHandler handler, int weight) => Download(handler, weight), 100);
+            this._drive.Add((object sender, SubProgressChangedHandler handler, int weight) => Unzip(handler, weight), 50);
             this._drive.Start();
         }
         internal void Install()
@@ -75,27 +75,27 @@ namespace Calabash.Dialog.Update.Core
                 WebResponse response = ( WebRequest.Create(this.URL) as HttpWebRequest ).GetResponse() as HttpWebResponse;
                 long sumLen = 0;
                 long fileSize = response.ContentLength;
-                using (Stream fs = response.GetResponseStream())
+                using (Stream input = response.GetResponseStream())
                 {
-                    using (Stream ms = new FileStream(this.ZIP_FILEFULLNAME, FileMode.Create))
+                    using (Stream output = new FileStream(this.ZIP_FILEFULLNAME, FileMode.Create))
                     {
                         byte[] buf = new byte[1024];
-                        int len = fs.Read(buf, 0, buf.Length);
+                        int len = input.Read(buf, 0, buf.Length);
                         while (0 < len)
                         {
                             sumLen += len;
                             System.Windows.Forms.Application.DoEvents();
-                            ms.Write(buf, 0, len);
+                            output.Write(buf, 0, len);
                             // An unknown length (-1) reports no progress until the download ends.
                             if (0 < fileSize)
                             {
                                 handler(len * 1.0 / fileSize * weight);
                             }
-                            len = fs.Read(buf, 0, buf.Length);
+                            len = input.Read(buf, 0, buf.Length);
                         }
-                        ms.Close();
+                        output.Close();
                     }
-                    fs.Close();
+                    input.Close();
                 }
             }
             catch (Exception e)
@@ -110,12 +110,12 @@ namespace Calabash.Dialog.Update.Core
                 int lastExtracted = 0;
                 using (ZipFile zip = ZipFile.Read(this.ZIP_FILEFULLNAME, new ReadOptions() { StatusMessageWriter = System.Console.Out, Encoding = Encoding.Default }))
                 {
-                    zip.ExtractProgress += delegate (object s1, ExtractProgressEventArgs e1)
+                    zip.ExtractProgress += delegate (object sender, ExtractProgressEventArgs e)
                     {
-                        if (zip.Count == e1.EntriesTotal)
+                        if (zip.Count == e.EntriesTotal)
                         {
-                            handler(((e1.EntriesExtracted - lastExtracted) * 1.0 / e1.EntriesTotal) * weight);
-                            lastExtracted = e1.EntriesExtracted;
+                            handler(((e.EntriesExtracted - lastExtracted) * 1.0 / e.EntriesTotal) * weight);
+                            lastExtracted = e.EntriesExtracted;
                         }
                     };
                     zip.ExtractAll(this.UNZIP_DIR, ExtractExistingFileAction.OverwriteSilently);
@@ -129,10 +129,10 @@ namespace Calabash.Dialog.Update.Core
         }
         private void KillProcessReady()
         {
-            IEnumerable<string> FILES = new string[] { "agent_update" };
+            IEnumerable<string> processNames = new string[] { "agent_update" };
             try
             {
-                foreach (var item in FILES)
+                foreach (var item in processNames)
                 {
                     SysCtrl.TaskkillByProgressName(item);
                 }
