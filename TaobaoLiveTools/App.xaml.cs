@@ -20,7 +20,7 @@ namespace TaobaoLiveTools
     /// </summary>
     public partial class App : Application
     {
-        string calabash_ini_fine;//ini配置文件
+        string calabashIniFile;//ini配置文件
 
         string calabashIdentId;//设备id
 
@@ -115,11 +115,10 @@ namespace TaobaoLiveTools
                 return;
             if (newForcedupgrade > 0)
             {
-                string veision = info[1];
-                string url1 = info[2];
+                string downloadUrl = info[2];
                 string content = info[3];
                 DialogUpdate dialogUpdate = new DialogUpdate();
-                dialogUpdate.DownloadURL = url1;
+                dialogUpdate.DownloadURL = downloadUrl;
                 dialogUpdate.ContentText = content;
                 dialogUpdate.ShowDialog();
             }
@@ -138,7 +137,7 @@ namespace TaobaoLiveTools
         {
             string calabashFolders = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "GalriVia");
             if (!Directory.Exists(calabashFolders)) { Directory.CreateDirectory(calabashFolders); }
-            calabash_ini_fine = Path.Combine(calabashFolders, "pluginsinfo.ini");
+            calabashIniFile = Path.Combine(calabashFolders, "pluginsinfo.ini");
 
             if (GetStringValue("base", "info", out calabashIdentId))
             { return; }
@@ -201,7 +200,7 @@ namespace TaobaoLiveTools
         private bool GetStringValue(string section, string key, out string value)
         {
             StringBuilder stringBuilder = new StringBuilder(1024);
-            int ret = GetPrivateProfileString(section, key, "", stringBuilder, 1024, calabash_ini_fine);
+            int ret = GetPrivateProfileString(section, key, "", stringBuilder, 1024, calabashIniFile);
             value = null;
             if (ret == 0)
             {
@@ -213,8 +212,7 @@ namespace TaobaoLiveTools
 
         private bool SetValue<T>(string section, string key, T value)
         {
-            bool result = WritePrivateProfileString(section, key, value.ToString(), calabash_ini_fine);
-            return result;
+            return WritePrivateProfileString(section, key, value.ToString(), calabashIniFile);
         }
 
         private void GetInform()

@@ -28,7 +28,7 @@ namespace TaobaoLiveTools
 
         private Dictionary<string, int> _taskWeight = new Dictionary<string, int>();
 
-        private Dictionary<string, int> _tempTeskWeight = new Dictionary<string, int>();
+        private Dictionary<string, int> _reachedTaskWeight = new Dictionary<string, int>();
 
         // 某个任务失败时置位：进度不再等待，改为提示手动下载
         private volatile bool _updateFailed = false;
@@ -82,9 +82,9 @@ namespace TaobaoLiveTools
 
             string downFilePath = Path.Combine(DirectoryBLL.TempDirectory, downFileName);//这是下载下来的文件存放的实际路径
 
-            string soruceDirPath = Path.Combine(DirectoryBLL.TempDirectory, guid);//这是将下来的这份文件解压加压到系统建立的目录下的一个放置目录
+            string sourceDirPath = Path.Combine(DirectoryBLL.TempDirectory, guid);//这是将下来的这份文件解压加压到系统建立的目录下的一个放置目录
 
-            sourceFilePath = soruceDirPath;
+            sourceFilePath = sourceDirPath;
 
 
             DownloadModel downloadModel = new DownloadModel();
@@ -99,13 +99,13 @@ namespace TaobaoLiveTools
             UnzipModel unzipModel = new UnzipModel();
             unzipModel.UnzipName = InfoConfig.ProductName + InfoConfig.VersionName;
             unzipModel.FileToUnzip = downFilePath;
-            unzipModel.FileUnzipDirectory = soruceDirPath;
+            unzipModel.FileUnzipDirectory = sourceDirPath;
 
             AddTask(unzipModel);
 
 
             CopyModel copyModel = new CopyModel();
-            copyModel.SourcePath = soruceDirPath;
+            copyModel.SourcePath = sourceDirPath;
             copyModel.DestPath = DirectoryBLL.CurrentDirectory;
 
             AddTask(copyModel);
@@ -122,7 +122,7 @@ namespace TaobaoLiveTools
             }
             this._autoUpdateTasks.Add(model);
             this._taskWeight.Add(model.Guid, model.Weight);
-            this._tempTeskWeight.Add(model.Guid, 1);
+            this._reachedTaskWeight.Add(model.Guid, 1);
             this._totalWeight += model.Weight;
         }
         #endregion
@@ -152,14 +152,13 @@ namespace TaobaoLiveTools
             worker.DoWork += new DoWorkEventHandler
                 ((object sender, DoWorkEventArgs e) =>
                 {
-                    double exactTotalValue = 0;
                     double exactCount = 0;
-                    foreach (TaskArgsModel en in _autoUpdateTasks)
+                    foreach (TaskArgsModel task in _autoUpdateTasks)
                     {
                         double count = 0;//每个任务的计数
-                        while (!_updateFailed && (count < _tempTeskWeight[en.Guid] || _tempTeskWeight[en.Guid] < _taskWeight[en.Guid]))
+                        while (!_updateFailed && (count < _reachedTaskWeight[task.Guid] || _reachedTaskWeight[task.Guid] < _taskWeight[task.Guid]))
                         {
-                            if (count >= _tempTeskWeight[en.Guid])
+                            if (count >= _reachedTaskWeight[task.Guid])
                             {
                                 continue;
                             }
@@ -174,10 +173,6 @@ namespace TaobaoLiveTools
                             this.UpdateInstallProgress(currentProgress);
 
                             Thread.Sleep(150);
-                        }
-                        if (_tempTeskWeight[en.Guid] == _taskWeight[en.Guid])
-                        {
-                            exactTotalValue += (100.0 * _tempTeskWeight[en.Guid]) / _totalWeight;
                         }
                     }
                 });
@@ -221,23 +216,23 @@ namespace TaobaoLiveTools
             {
                 try
                 {
-                    foreach (TaskArgsModel en in _autoUpdateTasks)
+                    foreach (TaskArgsModel task in _autoUpdateTasks)
                     {
-                        if (en is DownloadModel)
+                        if (task is DownloadModel)
                         {
-                            this.DownloadFile(en as DownloadModel);
+                            this.DownloadFile(task as DownloadModel);
                         }
-                        else if (en is UnzipModel)
+                        else if (task is UnzipModel)
                         {
-                            this.UnzipFile(en as UnzipModel);
+                            this.UnzipFile(task as UnzipModel);
                         }
-                        else if (en is CopyModel)
+                        else if (task is CopyModel)
                         {
-                            this.CopyFile(en as CopyModel);
+                            this.CopyFile(task as CopyModel);
                         }
-                        else if (en is RunModel)
+                        else if (task is RunModel)
                         {
-                            this.RunFile(en as RunModel);
+                            this.RunFile(task as RunModel);
                         }
                     }
                 }
@@ -252,16 +247,16 @@ namespace TaobaoLiveTools
 
         private void DownloadFile(DownloadModel model)
         {
-            Calabash.Net.Download d = new Calabash.Net.Download(model.Url, DirectoryBLL.TempDirectory, model.DownloadFileName);
-            d.OnProgressChanged = (o, e) =>
+            Calabash.Net.Download download = new Calabash.Net.Download(model.Url, DirectoryBLL.TempDirectory, model.DownloadFileName);
+            download.OnProgressChanged = (o, e) =>
             {
                 this.ChangeBusinessValue(model.Guid, model.Weight * (int)e / 100);
             };
-            d.OnDownloadCompleted = (o, e) =>
+            download.OnDownloadCompleted = (o, e) =>
             {
                 this.ChangeBusinessValue(model.Guid, model.Weight);
             };
-            d.Start();
+            download.Start();
         }
 
         private void UnzipFile(UnzipModel model)
@@ -389,13 +384,13 @@ namespace TaobaoLiveTools
                 return;
             }
 
-            if (this._tempTeskWeight.ContainsKey(guid))
+            if (this._reachedTaskWeight.ContainsKey(guid))
             {
-                this._tempTeskWeight[guid] = value;
+                this._reachedTaskWeight[guid] = value;
             }
             else
             {
-                this._tempTeskWeight.Add(guid, value);
+                this._reachedTaskWeight.Add(guid, value);
             }
         }
 

@@ -15,7 +15,7 @@ namespace TaobaoLiveTools
 {
     public class FFmpegHelper
     {
-        CancellationTokenSource CancellationToken = new CancellationTokenSource();
+        CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
 
         public event EventHandler<ConversionProgressEventArgs> ProgressEvent;
         public event EventHandler<ConversionDataEventArgs> DataEvent;
@@ -33,7 +33,7 @@ namespace TaobaoLiveTools
             ffmpeg.Complete += CompleteEvent;
             ffmpeg.Error += Ffmpeg_Error;
 
-            ffmpeg.ExecuteAsync("-y -i " + QuoteArgument(url) + " -c copy   " + QuoteArgument(path), CancellationToken.Token);
+            ffmpeg.ExecuteAsync("-y -i " + QuoteArgument(url) + " -c copy   " + QuoteArgument(path), cancellationTokenSource.Token);
         }
 
         private static string QuoteArgument(string value)
@@ -46,7 +46,7 @@ namespace TaobaoLiveTools
             // The engine reports on a worker thread; windows are made on the UI thread.
             Application.Current.Dispatcher.Invoke(new Action(() =>
             {
-                if (e.Exception.Message.ToString().Contains("HTTP error 404 Not Found"))
+                if (e.Exception.Message.Contains("HTTP error 404 Not Found"))
                 {
                     TipDialogWindow tipDialog = new TipDialogWindow("Msg", "回放视频下载失败");
                     tipDialog.ShowDialog();
@@ -61,9 +61,9 @@ namespace TaobaoLiveTools
 
         public void cancel()
         {
-            CancellationToken.Cancel();
-            CancellationToken.Dispose();
-            CancellationToken = new CancellationTokenSource();
+            cancellationTokenSource.Cancel();
+            cancellationTokenSource.Dispose();
+            cancellationTokenSource = new CancellationTokenSource();
         }
 
     }
@@ -97,7 +97,7 @@ namespace TaobaoLiveTools
 
         private void Downloader_CompleteEvent(object sender, ConversionCompleteEventArgs e)
         {
-            IsEngineBussy = false;
+            isEngineBusy = false;
 
             this.Dispatcher.Invoke(new Action(() =>
             {
@@ -161,7 +161,7 @@ namespace TaobaoLiveTools
         [EventBus.EventSubscriber]
         public void HandleEvent(string info)
         {
-            if (info.ToLower() == "shutdown".ToLower())
+            if (info.ToLower() == "shutdown")
             {
                 if (downloader != null)
                 {
@@ -175,7 +175,7 @@ namespace TaobaoLiveTools
 
         private void DlButton_Click(object sender, RoutedEventArgs e)
         {
-            if (IsEngineBussy)
+            if (isEngineBusy)
             {
                 TipDialogWindow tipDialog = new TipDialogWindow("Tip1", "");
                 tipDialog.ShowDialog();
@@ -209,7 +209,7 @@ namespace TaobaoLiveTools
                 return;
             }
 
-            IsEngineBussy = true;
+            isEngineBusy = true;
 
             this.SpDownloadFile.Visibility = Visibility.Visible;
             this.LblFileName.Content = ReplayDlInfo.FileName;
@@ -240,11 +240,11 @@ namespace TaobaoLiveTools
             this.SpDownloadFile.Visibility = Visibility.Collapsed;
 
             downloader.cancel();
-            IsEngineBussy = false;
+            isEngineBusy = false;
         }
         #endregion
 
-        private bool IsEngineBussy = false;//默认不繁忙，可以点击先下载按钮。
+        private bool isEngineBusy = false;//默认不繁忙，可以点击先下载按钮。
     }
 
     public class ReplayDlInfo

@@ -32,10 +32,10 @@ namespace TaobaoLiveTools
                 try
                 {
                     var infosJson = System.IO.File.ReadAllText(infos);
-                    JObject job = JObject.Parse(infosJson);
-                    informCode = job.Value<string>("informCode");
+                    JObject localInfo = JObject.Parse(infosJson);
+                    informCode = localInfo.Value<string>("informCode");
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                 }
             }

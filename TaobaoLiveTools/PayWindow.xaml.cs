@@ -11,12 +11,12 @@ namespace TaobaoLiveTools
     /// </summary>
     public partial class PayWindow : Window
     {
-        string ProId;
+        string productId;
 
         public PayWindow(string productId)
         {
             InitializeComponent();
-            this.ProId = productId;
+            this.productId = productId;
             // Must follow InitializeComponent, since cefBrowser only exists after it runs.
             LoadPayPage();
         }
@@ -56,7 +56,7 @@ namespace TaobaoLiveTools
         private void LoadPayPage()
         {
             // With no product id the browser gets no address and the window stays blank.
-            if (string.IsNullOrEmpty(this.ProId))
+            if (string.IsNullOrEmpty(this.productId))
             {
                 return;
             }
@@ -70,7 +70,7 @@ namespace TaobaoLiveTools
             }
             else // 先在活动系统获取支付链接(然后 先访问商店重定向 然后拉起支付宝等支付)
             {
-                cefBrowser.Address = "http://assistant.vendor.example/api/store?productId=" + this.ProId + "&agentId=" + App.EcaVersion;
+                cefBrowser.Address = "http://assistant.vendor.example/api/store?productId=" + this.productId + "&agentId=" + App.EcaVersion;
             }
         }
 
