@@ -709,23 +709,23 @@ namespace CalabashFont
         /// </summary>
         public static WpfColor generateColorDialog(WpfColor settingColor, System.Windows.Shapes.Rectangle preview)
         {
-            System.Windows.Forms.ColorDialog c = new System.Windows.Forms.ColorDialog();
-            c.FullOpen = true;
+            System.Windows.Forms.ColorDialog colorDialog = new System.Windows.Forms.ColorDialog();
+            colorDialog.FullOpen = true;
             WpfColor newcolor = new WpfColor();
             // The palette array is shared with settingColor until the dialog replaces it on OK.
             newcolor.customColors = settingColor.customColors;
             newcolor.color = settingColor.color;
             // A null palette is skipped so the dialog keeps its own default custom colours.
             if (newcolor.customColors != null)
-                c.CustomColors = newcolor.customColors;
-            c.Color = Convert2DrawingColor(newcolor.color);
-            if (c.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                colorDialog.CustomColors = newcolor.customColors;
+            colorDialog.Color = Convert2DrawingColor(newcolor.color);
+            if (colorDialog.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
-                System.Windows.Media.SolidColorBrush br = new System.Windows.Media.SolidColorBrush();
-                br.Color = Convrt2WpfColor(c.Color);
-                preview.Fill = br;
-                newcolor.color = Convrt2WpfColor(c.Color);
-                newcolor.customColors = c.CustomColors;
+                System.Windows.Media.SolidColorBrush brush = new System.Windows.Media.SolidColorBrush();
+                brush.Color = Convrt2WpfColor(colorDialog.Color);
+                preview.Fill = brush;
+                newcolor.color = Convrt2WpfColor(colorDialog.Color);
+                newcolor.customColors = colorDialog.CustomColors;
                 return newcolor;
             }
             return null;
