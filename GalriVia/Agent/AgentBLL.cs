@@ -118,8 +118,8 @@ namespace GalriVia.Agent
         /// </summary>
         private static void CheckToService()
         {
-            ServiceCheck check = new ServiceCheck();
-            check.start(0, ServiceCheck.Type.shagent, 1, "", "", "", "");
+            Check2 check = new Check2();
+            check.start(0, Check2.Type.shagent, 1, "", "", "", "");
         }
     }
 }

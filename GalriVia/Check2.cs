@@ -4,7 +4,7 @@ using GalriVia.Agent;
 
 namespace GalriVia
 {
-    public class ServiceCheck
+    public class Check2
     {
         public enum Type
         {
