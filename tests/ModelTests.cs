@@ -48,6 +48,28 @@ namespace Tests
             Assert.Contains(new UniqueRoom("Douyu", "1001"), new HashSet<UniqueRoom> { room });
         }
 
+        /// <summary>
+        /// Holds the trigger's worker between ticks: it reads Interval once a tick, after the
+        /// checks, so the test changes the trigger only while no tick is running.
+        /// </summary>
+        private class SteppedTrigger : DateTrigger
+        {
+            public readonly AutoResetEvent TickDone = new AutoResetEvent(false);
+            private readonly AutoResetEvent nextTick = new AutoResetEvent(false);
+
+            public override int Interval
+            {
+                get { this.TickDone.Set(); this.nextTick.WaitOne(); return 0; }
+                set { }
+            }
+
+            public void Step()
+            {
+                this.nextTick.Set();
+                Assert.True(this.TickDone.WaitOne(TimeSpan.FromSeconds(20)));
+            }
+        }
+
         [Fact]
         public void DateTriggerRaisesEachChangeOnceForAMovedZeroPointAndForTheFirstEntry()
         {
@@ -55,20 +77,25 @@ namespace Tests
             // trigger's worker never ends: start the triggers outside it.
             SynchronizationContext.SetSynchronizationContext(null);
             int moved = 0, weeks = 0;
-            DateTrigger trigger = new DateTrigger { Interval = 20 };
+            SteppedTrigger trigger = new SteppedTrigger();
             trigger.DateChanged += (s, e) => Interlocked.Increment(ref moved);
             trigger.WeekChanged += (s, e) => Interlocked.Increment(ref weeks);
+            Assert.True(trigger.TickDone.WaitOne(TimeSpan.FromSeconds(20)));
             trigger.ZeroPointSeekSecond = 7 * 24 * 3600;
-            Thread.Sleep(2500);
+            trigger.Step();
+            trigger.Step();
+            trigger.Step();
             Assert.Equal(1, moved);
             Assert.Equal(1, weeks);
 
             int entered = 0;
-            DateTrigger signIn = new DateTrigger { Interval = 20 };
+            SteppedTrigger signIn = new SteppedTrigger();
             signIn.DateChanged += (s, e) => Interlocked.Increment(ref entered);
+            Assert.True(signIn.TickDone.WaitOne(TimeSpan.FromSeconds(20)));
             signIn.LastSignInDateTime = DateTime.Now.AddDays(-1);
             signIn.IsFirstEnter = true;
-            Thread.Sleep(2500);
+            signIn.Step();
+            signIn.Step();
             Assert.Equal(1, entered);
 
             long monday = new DateTimeOffset(new DateTime(2026, 12, 14)).ToUnixTimeSeconds();
